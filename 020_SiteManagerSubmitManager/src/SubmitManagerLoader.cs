@@ -31,9 +31,9 @@ namespace SiteManager.SubmitManager
             {
                 string pathToDLLs = System.Reflection.Assembly.GetExecutingAssembly().Location;
                 // Strip the file name so only the folder holding this assembly remains; e.g.
-                // "C:\App\SubmitManager.dll" becomes "C:\App". This relies on a backslash
-                // separator.
-                pathToDLLs = pathToDLLs.Substring(0, pathToDLLs.LastIndexOf('\\'));
+                // "C:\App\SubmitManager.dll" becomes "C:\App". This cuts at the platform's
+                // separator, a backslash on Windows and a slash under Mono.
+                pathToDLLs = pathToDLLs.Substring(0, pathToDLLs.LastIndexOf(Path.DirectorySeparatorChar));
                 // Setting Path to "Sites". So, all the .dll files were placed in the "Sites" directory
                 pathToDLLs += @"\Sites";
 
