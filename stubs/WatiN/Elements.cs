@@ -49,11 +49,6 @@ namespace WatiN.Core
             }
         }
 
-        internal IE Browser
-        {
-            get { return browser; }
-        }
-
         public bool Exists
         {
             get { return Lookup() != null; }
@@ -97,7 +92,7 @@ namespace WatiN.Core
             {
                 ((IHtmlInputElement)element).Value = value;
             }
-            Browser.Focus(element);
+            ((IHtmlElement)element).DoFocus();
         }
     }
 

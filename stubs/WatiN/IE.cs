@@ -2,10 +2,10 @@
  * Stand-in for WatiN's IE class and the Internet Explorer it drives, which cannot run here. It is a
  * headless browser handed on to AngleSharp: GoTo loads a page over HTTP, fields keep what is
  * typed, a click on a submit button posts its form and loads the answer, a click on a link follows
- * it, cookies are kept. No page script runs: a javascript: link does nothing, and a same-page #
- * link only moves the focus to the element it names. When the app setting WebStandInAddress is
- * set, every request goes to that address carrying the real host, while page addresses and cookies
- * stay those of the real site.
+ * it (a same-page # link does not reload), cookies are kept. Page scripts run on AngleSharp.Js, and
+ * a javascript: link runs its script; when that script posts a form, its answer is loaded. When
+ * the app setting WebStandInAddress is set, every request goes to that address carrying the real
+ * host, while page addresses and cookies stay those of the real site.
  */
 using System;
 using System.Collections.Generic;
@@ -20,7 +20,9 @@ using System.Threading.Tasks;
 using AngleSharp;
 using AngleSharp.Dom;
 using AngleSharp.Html.Dom;
+using AngleSharp.Io;
 using AngleSharp.Io.Network;
+using AngleSharp.Js;
 using WatiN.Core.Constraints;
 using WatiN.Core.Interfaces;
 using WatiN.Core.Native.Windows;
@@ -40,7 +42,6 @@ namespace WatiN.Core
         private readonly IBrowsingContext context;
         private readonly List<IDialogHandler> dialogHandlers = new List<IDialogHandler>();
         private IDocument document;
-        private IElement focused;
 
         public bool AutoClose { get; set; }
 
@@ -49,7 +50,7 @@ namespace WatiN.Core
             handler = new StandInHandler(ConfigurationManager.AppSettings["WebStandInAddress"]);
             HttpClient client = new HttpClient(handler) { Timeout = TimeSpan.FromSeconds(Math.Max(1, Settings.WaitForCompleteTimeOut)) };
             context = BrowsingContext.New(AngleSharp.Configuration.Default.WithRequester(new HttpClientRequester(client))
-                .WithDefaultLoader().WithDefaultCookies());
+                .WithDefaultLoader().WithDefaultCookies().WithJs());
             document = context.OpenNewAsync().Result;
             AutoClose = true;
         }
@@ -87,20 +88,17 @@ namespace WatiN.Core
             get { return new LinkCollection(All(Core.Link.Is).Select(e => new Link(this, e)).ToList()); }
         }
 
-        /// <summary>
-        /// The element that was last typed into, clicked or reached by a same-page link.
-        /// </summary>
         public Element ActiveElement
         {
             get
             {
-                IElement element = focused ?? document.Body;
+                IElement element = document.ActiveElement ?? document.Body;
                 return Core.TextField.Is(element) ? new TextField(this, element) : new Element(this, element);
             }
         }
 
         /// <summary>
-        /// No page script runs, so no alert or confirm dialog ever opens; handlers are only kept.
+        /// The stand-in's pages open no alert or confirm dialog; handlers are only kept.
         /// </summary>
         public void AddDialogHandler(IDialogHandler dialogHandler) { dialogHandlers.Add(dialogHandler); }
         public void RemoveDialogHandler(IDialogHandler dialogHandler) { dialogHandlers.Remove(dialogHandler); }
@@ -147,14 +145,8 @@ namespace WatiN.Core
             return document.All.Where(kind);
         }
 
-        internal void Focus(IElement element)
-        {
-            focused = element;
-        }
-
         internal void Click(IElement element)
         {
-            focused = element;
             IHtmlAnchorElement link = element as IHtmlAnchorElement;
             IHtmlInputElement input = element as IHtmlInputElement;
             IHtmlButtonElement button = element as IHtmlButtonElement;
@@ -185,23 +177,38 @@ namespace WatiN.Core
             string href = link.Href;
             if (href.StartsWith("javascript:", StringComparison.OrdinalIgnoreCase))
             {
-                return;
+                Load(href, () => RunScript(Uri.UnescapeDataString(href.Substring("javascript:".Length))));
             }
-            int hash = href.IndexOf('#');
-            if (hash >= 0 && href.Substring(0, hash) == document.Url.Split('#')[0])
+            else if (href.Split('#')[0] != document.Url.Split('#')[0] || !href.Contains("#"))
             {
-                string name = href.Substring(hash + 1);
-                focused = name.Length == 0 ? focused : document.All.FirstOrDefault(e => e.Id == name || e.GetAttribute("name") == name) ?? focused;
-                return;
+                GoTo(href);
             }
-            GoTo(href);
+        }
+
+        /// <summary>
+        /// Runs a script on the page. A script that posts a form or changes the address starts a
+        /// download; the document it leads to is waited for.
+        /// </summary>
+        private Task<IDocument> RunScript(string script)
+        {
+            IDocument before = document;
+            document.ExecuteScript(script, null, null);
+            IDownload[] downloads = context.GetService<IDocumentLoader>().GetDownloads().ToArray();
+            return Task.Run(() =>
+            {
+                DateTime end = DateTime.Now.AddSeconds(Settings.WaitForCompleteTimeOut);
+                while (downloads.Length > 0 && context.Active == before && handler.Error == null && DateTime.Now < end)
+                {
+                    Thread.Sleep(10);
+                }
+                return context.Active;
+            });
         }
 
         private void Load(string url, Func<Task<IDocument>> navigate)
         {
             handler.Error = null;
             IDocument loaded = navigate().GetAwaiter().GetResult();
-            focused = null;
             if (handler.Error != null)
             {
                 document = context.OpenNewAsync().Result;

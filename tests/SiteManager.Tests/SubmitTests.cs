@@ -14,8 +14,6 @@ namespace SiteManager.Tests
     /// </summary>
     public class SubmitTests
     {
-        private const string FirstNine = "linkatopia,propeller,connotea,delirious,a1-webmarks,blinklist,delicious,faves,google bookmarks";
-
         private static string[] Details(string password = "secret")
         {
             return new[] { "http://example.com/page", "seo,web", "Example page", "A page about examples", "alice@example.com", "alice", password };
@@ -27,37 +25,57 @@ namespace SiteManager.Tests
         }
 
         [Fact]
-        public void Register_PostedSignUpForm_CreatesTheAccount()
+        public void Register_All_FillsEverySignUpPageAndPostedFormsCreateAccounts()
         {
             using (StandIn standIn = new StandIn())
             using (Install install = new Install(standIn.Address))
             {
-                string output = install.Run(new[] { "Register", FirstNine }.Concat(Details()).ToArray());
-                Assert.Equal(9, output.Split(new[] { "\r\nOK\r\n---\r\n" }, StringSplitOptions.None).Length - 1);
-                Assert.Contains("account www.propeller.com alice alice@example.com", standIn.Accepted());
+                string output = install.Run(new[] { "Register", "all" }.Concat(Details()).ToArray());
+                Assert.Equal(18, output.Split(new[] { "\r\nOK\r\n---\r\n" }, StringSplitOptions.None).Length - 1);
+                string[] accepted = standIn.Accepted();
+                Assert.Contains("account www.propeller.com alice alice@example.com", accepted);
+                Assert.Contains("account mystuff.ask.com alice alice@example.com", accepted);
+                Assert.Contains("account www.tagtooga.com alice alice@example.com", accepted);
             }
         }
 
         [Fact]
-        public void Submit_SeveralSites_EachBookmarkArrivesWithItsFields()
+        public void Submit_All_EachBookmarkArrivesWithItsFields()
         {
+            // Delicious and Yahoo Bookmarks sign in with the Yahoo account.
             using (StandIn standIn = new StandIn(Accounts("www.linkatopia.com", "www.propeller.com", "www.connotea.org", "de.lirio.us",
-                "www.a1-webmarks.com", "www.blinklist.com", "edit.yahoo.com", "faves.com", "www.google.com")))
+                "www.a1-webmarks.com", "www.blinklist.com", "edit.yahoo.com", "faves.com", "www.google.com", "www.lilisto.com",
+                "mystuff.ask.com", "www.tagtooga.com", "www.twitter.com", "www.wirefan.com", "www.bibsonomy.org", "www.connectedy.com", "www.diigo.com")))
             using (Install install = new Install(standIn.Address))
             {
-                string output = install.Run(new[] { "Submit", FirstNine }.Concat(Details()).ToArray());
-                foreach (string site in new[] { "Linkatopia", "Propeller", "Connotea", "Delirious", "A1-Webmarks", "BlinkList", "Delicious", "Faves", "Google Bookmarks" })
+                string output = install.Run(new[] { "Submit", "all" }.Concat(Details()).ToArray());
+                Assert.Equal(18, output.Split(new[] { "\r\nOK\r\n---\r\n" }, StringSplitOptions.None).Length - 1);
+                Assert.Equal(18, standIn.Accepted().Count(l => l.StartsWith("bookmark ")));
+                string[] expected = {
+                    "bookmark www.linkatopia.com alice: xurl=\"http://example.com/page\" xtitle=\"Example page\" xnotes=\"A page about examples\" xtags=\"seo,web\" zrating=\"5\"",
+                    "bookmark www.propeller.com alice: user_tags=\"seo,web\" description=\"A page about examples\" url=\"http://example.com/page\"",
+                    "bookmark www.connotea.org alice: uri=\"http://example.com/page\" usertitle=\"Example page\" tags=\"seo,web\" description=\"A page about examples\"",
+                    "bookmark de.lirio.us alice: address=\"http://example.com/page\" title=\"Example page\" description=\"A page about examples\" tags=\"seo,web\"",
+                    "bookmark www.a1-webmarks.com alice: link=\"http://example.com/page\" title=\"Example page\" tag=\"seo,web\" remarks=\"A page about examples\" private_remarks=\"A page about examples\" evaluation=\"5\" favorite=\"1\"",
+                    "bookmark www.blinklist.com alice: url=\"http://example.com/page\" title=\"Example page\" description=\"A page about examples\" tags=\"seo,web\"",
+                    "bookmark delicious.com alice: title=\"Example page\" notes=\"A page about examples\" tags=\"seo,web\" submit=\"Save\" url=\"http://example.com/page\"",
+                    "bookmark faves.com alice: noteText=\"A page about examples\" rateSelect=\"5\" urlText=\"http://example.com/page\" subjectText=\"Example page\" tagsText=\"seo,web\"",
+                    "bookmark www.google.com alice: title=\"Example page\" bkmk=\"http://example.com/page\" labels=\"seo,web\" annotation=\"A page about examples\"",
+                    "bookmark lilisto.lilisto.com alice: userlinkTitle=\"Example page\" linkUrl=\"http://example.com/page\" userlinkTags=\"seo,web\" userlinkNotes=\"A page about examples\" userlinkShare=\"1\"",
+                    "bookmark mystuff.ask.com alice: title=\"Example page\" url=\"http://example.com/page\" abstext=\"A page about examples\" tags=\"seo,web\"",
+                    "bookmark www.tagtooga.com alice: et=\"Example page\" etx=\"A page about examples\"",
+                    "bookmark www.twitter.com alice: status=\"Example page http://example.com/page\"",
+                    "bookmark www.wirefan.com alice: fld_title=\"Example page\" fld_url=\"http://example.com/page\" fld_tags=\"seo,web\" fld_summary=\"A page about examples\"",
+                    "bookmark myweb2.search.yahoo.com alice: u=\"http://example.com/page\" t=\"Example page\" d=\"A page about examples\" tag=\"seo,web\"",
+                    "bookmark www.bibsonomy.org alice: post.resource.title=\"Example page\" post.description=\"A page about examples\" tags=\"seo web\" url=\"http://example.com/page\"",
+                    "bookmark www.connectedy.com alice: title=\"Example page\" url=\"http://example.com/page\"",
+                    "bookmark www.diigo.com alice: url=\"http://example.com/page\" title=\"Example page\" description=\"A page about examples\" tags=\"seo web\"",
+                };
+                foreach (string bookmark in expected)
                 {
-                    Assert.Contains(site + "\r\nOK\r\n---\r\n", output);
+                    Assert.Contains(standIn.Accepted(), l => l.StartsWith(bookmark));
                 }
-                Assert.Equal(9, standIn.Accepted().Count(l => l.StartsWith("bookmark ")));
-                Assert.Contains("xtitle=\"Example page\" xnotes=\"A page about examples\" xtags=\"seo,web\" zrating=\"5\"", standIn.Bookmarks("www.linkatopia.com").Single());
-                Assert.Contains("user_tags=\"seo,web\" description=\"A page about examples\" url=\"http://example.com/page\"", standIn.Bookmarks("www.propeller.com").Single());
-                Assert.Contains("link=\"http://example.com/page\" title=\"Example page\" tag=\"seo,web\" remarks=\"A page about examples\" private_remarks=\"A page about examples\" evaluation=\"5\" favorite=\"1\"", standIn.Bookmarks("www.a1-webmarks.com").Single());
-                // Delicious has no account of its own here: the plug-in signs in through Yahoo.
-                Assert.Contains("bookmark delicious.com alice: title=\"Example page\" notes=\"A page about examples\" tags=\"seo,web\"", standIn.Bookmarks("delicious.com").Single());
-                Assert.Contains("noteText=\"A page about examples\" rateSelect=\"5\" urlText=\"http://example.com/page\"", standIn.Bookmarks("faves.com").Single());
-                Assert.Contains("title=\"Example page\" bkmk=\"http://example.com/page\" labels=\"seo,web\"", standIn.Bookmarks("www.google.com").Single());
+                Assert.Contains("url=\"http://example.com/page\"", standIn.Bookmarks("www.tagtooga.com").Single());
             }
         }
 
