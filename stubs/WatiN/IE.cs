@@ -179,7 +179,8 @@ namespace WatiN.Core
             {
                 Load(href, () => RunScript(Uri.UnescapeDataString(href.Substring("javascript:".Length))));
             }
-            else if (href.Split('#')[0] != document.Url.Split('#')[0] || !href.Contains("#"))
+            // A link to a place on the same page does not reload it.
+            else if (!href.Contains("#") || href.Split('#')[0] != document.Url.Split('#')[0])
             {
                 GoTo(href);
             }
