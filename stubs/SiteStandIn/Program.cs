@@ -106,7 +106,7 @@ namespace SiteStandIn
         class Request
         {
             readonly HttpListenerContext context;
-            readonly string host, domain, folder;
+            readonly string host, domain, folder, sessionKey;
             readonly Uri url;
             readonly NameValueCollection query, form;
             Account user;
@@ -129,7 +129,9 @@ namespace SiteStandIn
                 domain = DomainOf(url.Host);
                 string other = url.Host.StartsWith("www.") ? url.Host.Substring(4) : "www." + url.Host;
                 folder = new[] { url.Host, other }.Select(h => Path.Combine(sitesRoot, h)).FirstOrDefault(Directory.Exists);
-                sessions.TryGetValue(SessionKey(), out user);
+                Cookie sid = request.Cookies["sid"];
+                sessionKey = SessionKey(sid == null ? "" : sid.Value);
+                sessions.TryGetValue(sessionKey, out user);
                 if (query["ticket"] != null && tickets.ContainsKey(query["ticket"]))
                 {
                     StartSession(tickets[query["ticket"]]);
@@ -209,16 +211,15 @@ namespace SiteStandIn
             /// <summary>
             /// A session is known by the site's domain and the sid cookie sent to it.
             /// </summary>
-            string SessionKey()
+            string SessionKey(string sid)
             {
-                Cookie sid = context.Request.Cookies["sid"];
-                return domain + " " + (sid == null ? "" : sid.Value);
+                return domain + " " + sid;
             }
 
             void StartSession(Account account)
             {
                 string sid = Guid.NewGuid().ToString("N");
-                sessions[domain + " " + sid] = user = account;
+                sessions[SessionKey(sid)] = user = account;
                 context.Response.Headers.Add("Set-Cookie", "sid=" + sid + "; Domain=." + domain + "; Path=/");
             }
 
@@ -266,7 +267,7 @@ namespace SiteStandIn
                 }
                 if (page.StartsWith("<!--signout-->"))
                 {
-                    sessions.Remove(SessionKey());
+                    sessions.Remove(sessionKey);
                     user = null;
                 }
                 page = Regex.Replace(page, "<!--in-->(.*?)<!--/in-->", user != null ? "$1" : "", RegexOptions.Singleline);

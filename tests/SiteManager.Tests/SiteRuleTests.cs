@@ -8,12 +8,11 @@ namespace SiteManager.Tests
     /// </summary>
     public class SiteRuleTests
     {
-        private static string[] Submit(string sites, string keywords, string title, string url, StandIn standIn)
+        private static void Submit(string sites, string keywords, string title, string url, StandIn standIn)
         {
             using (Install install = new Install(standIn.Address))
             {
-                return install.Run("Submit", sites, url, keywords, title, "A page about examples", "alice@example.com", "alice", "secret")
-                    .Split(new[] { "\r\n" }, System.StringSplitOptions.None);
+                install.Run("Submit", sites, url, keywords, title, "A page about examples", "alice@example.com", "alice", "secret");
             }
         }
 

@@ -14,9 +14,9 @@ namespace SiteManager.Tests
     /// </summary>
     public class SubmitTests
     {
-        private static string[] Details(string password = "secret")
+        private static string[] Details()
         {
-            return new[] { "http://example.com/page", "seo,web", "Example page", "A page about examples", "alice@example.com", "alice", password };
+            return new[] { "http://example.com/page", "seo,web", "Example page", "A page about examples", "alice@example.com", "alice", "secret" };
         }
 
         private static string[] Accounts(params string[] hosts)
