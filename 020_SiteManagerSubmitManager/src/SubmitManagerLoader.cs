@@ -51,7 +51,7 @@ namespace SiteManager.SubmitManager
                         {
                             // Types that cannot be constructed, such as abstract classes or
                             // classes without a parameterless constructor, throw here and are
-                            // silently left out.
+                            // left out; any but an abstract class is named with its error.
                             try
                             {
                                 // Creating an instance of the SubmitManager Class
@@ -63,9 +63,13 @@ namespace SiteManager.SubmitManager
                                     output.Add(submitManager);
                                 }
                             }
-                            catch
+                            catch (Exception ex)
                             {
                                 // Most likely the Abstract class, which should not be added to the list anyways
+                                if (!type.IsAbstract)
+                                {
+                                    Console.Error.WriteLine(type.FullName + " was not loaded: " + (ex.InnerException ?? ex).Message);
+                                }
                             }
                         }
                         
