@@ -50,6 +50,7 @@ namespace SiteManager.Tests
             {
                 WorkingDirectory = Folder,
                 UseShellExecute = false,
+                RedirectStandardError = true,
             };
             start.EnvironmentVariables["MONO_IOMAP"] = "all";
             return Process.Start(start);

@@ -1,4 +1,6 @@
 using System;
+using System.Diagnostics;
+using System.IO;
 using System.Linq;
 using SiteManager.SubmitManager;
 using Xunit;
@@ -31,6 +33,20 @@ namespace SiteManager.Tests
                 Assert.Contains("Linkatopia/1.1/http://www.linkatopia.com", lines);
                 Assert.Contains("A1-Webmarks/1.2/http://a1-webmarks.com", lines);
                 Assert.Equal(Sites.OrderBy(s => s), lines.Select(l => l.Split('/')[0]).OrderBy(s => s));
+            }
+        }
+
+        [Fact]
+        public void Name_WithoutSitesFolder_PrintsTheErrorAndFails()
+        {
+            using (Install install = new Install(""))
+            {
+                Directory.Delete(Path.Combine(install.Folder, "Sites"), true);
+                Process process = install.Start("Name");
+                string error = process.StandardError.ReadToEnd();
+                process.WaitForExit();
+                Assert.Equal("Error, please verify a \"Sites\" folder exists in the same folder as the executable.\n", error);
+                Assert.Equal(1, process.ExitCode);
             }
         }
 

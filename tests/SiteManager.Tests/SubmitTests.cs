@@ -147,6 +147,15 @@ namespace SiteManager.Tests
                 byte[] picture = File.ReadAllBytes(Path.Combine(install.Folder, "logs", "connotea_examplecompage.jpg"));
                 Assert.Equal(new byte[] { 0xFF, 0xD8 }, picture.Take(2));
                 Assert.Contains("Logout", File.ReadAllText(Path.Combine(install.Folder, "logs", "connotea_examplecompage.html")));
+                string[] secure = Details();
+                secure[0] = "https://example.com/secure";
+                install.Run(new[] { "Submit", "connotea" }.Concat(secure).Concat(new[] { "/logresult" }).ToArray());
+                Assert.True(File.Exists(Path.Combine(install.Folder, "logs", "connotea_examplecomsecure.html")));
+                // A page copy that cannot be written, its name being too long, ends the site's block.
+                string[] longUrl = Details();
+                longUrl[0] = "http://example.com/" + new string('p', 250);
+                string output = install.Run(new[] { "Submit", "connotea" }.Concat(longUrl).Concat(new[] { "/logresult" }).ToArray());
+                Assert.Matches("^Connotea\r\nOK\r\n[^\r\n]+\r\n---\r\n$", output);
             }
         }
 

@@ -4,7 +4,7 @@
  * Name and List write each loaded submit manager's details to the output file. Register and Submit
  * open one Internet Explorer window and build a single SubmitRequest that every manager shares.
  * They then run each manager whose name matches an entry in the comma-separated site list, and
- * append its name, result message and a "---" line. A cancel flag on SubmitManagerBase is reset at
+ * append its name, result message (or the error that stopped it) and a "---" line. A cancel flag on SubmitManagerBase is reset at
  * start and checked before each site.
  */
 using System;
@@ -55,6 +55,9 @@ namespace SiteManager.Main
             }
             catch (Exception ex)
             {
+                // An action's error comes wrapped by the reflection call that ran it.
+                Console.Error.WriteLine((ex is TargetInvocationException ? ex.InnerException : ex).Message);
+                Environment.ExitCode = 1;
             }
         }
 
@@ -106,14 +109,20 @@ namespace SiteManager.Main
                             // Submit, which hides it unless debug is set.
                             if (siteToSubmit == _submitAllCommand || siteToSubmit == submitManager.GetName().ToLower())
                             {
-                                string result = submitManager.Register(submitRequest).Message;
                                 File.AppendAllText(outputPath, submitManager.GetName() + "\r\n");
+                                string result = submitManager.Register(submitRequest).Message;
                                 File.AppendAllText(outputPath, result + "\r\n");
                                 File.AppendAllText(outputPath, "---\r\n");
                                 break;
                             }
                         }
-                        catch (Exception ex) { }
+                        catch (Exception ex)
+                        {
+                            // The error closes this manager's block, and the manager is not run
+                            // again for another matching entry.
+                            File.AppendAllText(outputPath, ex.Message + "\r\n---\r\n");
+                            break;
+                        }
                     }
                 }
             }
@@ -147,14 +156,15 @@ namespace SiteManager.Main
                             {
                                 string fileName = submitManager.GetName().ToLower().Replace(' ','_');
                                 string subAddress = url;
+                                subAddress = subAddress.Replace("https://", "");
                                 subAddress = subAddress.Replace("http://", "");
                                 subAddress = subAddress.Replace(".", "");
                                 subAddress = subAddress.Replace("/", "");
                                 subAddress = subAddress.Replace("\\", "");
                                 subAddress = subAddress.Replace("html", "");
                                 fileName = fileName + "_" + subAddress;
-                                string result = submitManager.Submit(submitRequest).Message;
                                 File.AppendAllText(outputPath, submitManager.GetName() + "\r\n");
+                                string result = submitManager.Submit(submitRequest).Message;
                                 File.AppendAllText(outputPath, result + "\r\n");
                                 if (debug)
                                 {
@@ -181,7 +191,13 @@ namespace SiteManager.Main
                                 break;
                             }
                         }
-                        catch (Exception ex) { }
+                        catch (Exception ex)
+                        {
+                            // The error closes this manager's block, and the manager is not run
+                            // again for another matching entry.
+                            File.AppendAllText(outputPath, ex.Message + "\r\n---\r\n");
+                            break;
+                        }
                     }
                 }
             }

@@ -26,14 +26,7 @@ public partial class LoginScreen : ContentPage
     {
         username.Text = App.CurrentUser.user;
 
-        if (App.CurrentUser.token != null && App.CurrentUser.token != "")
-        {
-            string[] token = ApiManager.Base64StringDecode(App.CurrentUser.token).Split(':');
-            if (token.Length > 1)
-            {
-                pwd.Text = token[1];
-            }
-        }
+        // The saved token is not decoded back into the password; the user types it again.
 
     }
     private void OnLoginButtonClicked(object sender, EventArgs e)

@@ -47,7 +47,7 @@ public partial class OperativeInfoScreen : ContentPage
     public OperativeInfoScreen()
     {
         InitializeComponent();
-        messenger = new WeakReferenceMessenger();
+        messenger = WeakReferenceMessenger.Default;
 	}
 
     public OperativeInfoScreen(long id):this()
@@ -438,8 +438,8 @@ public partial class OperativeInfoScreen : ContentPage
     }
 
     /// <summary>
-    /// This is async void, so the caller cannot await it. Any exception from the scan is only
-    /// logged here, and the popup keeps showing its spinner.
+    /// This is async void, so the caller cannot await it. An exception from the scan is logged,
+    /// the popup's spinner stops and the user is told.
     /// </summary>
     async void loadIDDocInf(long id)
     {
@@ -450,6 +450,8 @@ public partial class OperativeInfoScreen : ContentPage
         catch (Exception ex)
         {
             Console.WriteLine(ex.ToString());
+            loading_pic.IsVisible = false;
+            await DisplayAlert("Error", "Unable to load the operative's details", "OK");
         }        
     }
 

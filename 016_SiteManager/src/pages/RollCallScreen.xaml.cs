@@ -131,7 +131,7 @@ public partial class RollCallScreen : ContentPage
         request_clock.IsVisible = false;
         clock_f.IsVisible = true;
 
-        var res = await utl.DataManager.HSInductionCheck(request_clock_photo.Source.ToString(), request_clock_badge.Text);
+        var res = await utl.DataManager.HSInductionCheck(request_clock_photo.Source.ToString(), request_badge);
 
 
         if (res.Induction == 0)
@@ -149,7 +149,7 @@ public partial class RollCallScreen : ContentPage
                                 Platform.CurrentActivity.StartActivity(new Android.Content.Intent(Android.Content.Intent.ActionView, Android.Net.Uri.Parse(uri.ToString())));
 
                     #else
-                                Launcher.OpenAsync(uri);
+                                await Launcher.OpenAsync(uri);
                     #endif
 
 
@@ -170,7 +170,7 @@ public partial class RollCallScreen : ContentPage
         }
         else
         {
-            ThreadPool.QueueUserWorkItem(o => { utl.rollCalls.DisplayName(utl.Globals.hscode, request_clock_badge.Text); });
+            ThreadPool.QueueUserWorkItem(o => { utl.rollCalls.DisplayName(utl.Globals.hscode, request_badge); });
         }
 
 
@@ -365,6 +365,8 @@ public partial class RollCallScreen : ContentPage
                         request_clock_photo.Source = null;
                         request_clock_person.Text = null;
                         string badge = request_clock_badge.Text;
+                        // Kept for the popup's action button, as the field is cleared below.
+                        request_badge = badge;
                         ThreadPool.QueueUserWorkItem(o => { utl.rollCalls.HSBadge(badge); });
 
                         request_clock_badge.Text = "";
@@ -398,6 +400,7 @@ public partial class RollCallScreen : ContentPage
     private Label clock_job;
     private Label clock_sub;
     private Button clock_action;
+    private string request_badge = "";
 
     private void InitializeComponent()
     {
