@@ -61,7 +61,7 @@ namespace SiteManager.Sites
         protected override SubmitResponse SubmitAutomation(SubmitRequest submitRequest)
         {
             IE ie = submitRequest.ie;
-            string lseTags = "";
+            string tags = "";
             char[] splitCharacter = {','};
             // Words are not trimmed, so spaces after commas count toward the 16-character limit.
             // An empty keyword string yields an empty tag list, and "a,,b" keeps its empty entry.
@@ -74,17 +74,17 @@ namespace SiteManager.Sites
                 {
                     word = word.Substring(0, 16);
                 }
-                if (lseTags.Length > 0)
+                if (tags.Length > 0)
                 {
-                    lseTags += ",";
+                    tags += ",";
                 }
-                lseTags += word;
+                tags += word;
             }
             ie.GoTo("http://www.linkatopia.com/add");
             ie.TextField(Find.ByName("xurl")).TypeText(submitRequest.Url);
             ie.TextField(Find.ByName("xtitle")).TypeText(submitRequest.Title);
             ie.TextField(Find.ByName("xnotes")).TypeText(submitRequest.Description);
-            ie.TextField(Find.ByName("xtags")).TypeText(lseTags);
+            ie.TextField(Find.ByName("xtags")).TypeText(tags);
             // The cell is found by its exact inner text, line breaks included, so any change in
             // that wording on the page makes this lookup fail.
             ie.TableCell(Find.By("innertext", "Date (yyyymmdd)\r\n\r\n\r\n\r\nLink Rating\r\n not rated 1 star 2 stars 3 stars 4 stars 5 stars ")).Click();

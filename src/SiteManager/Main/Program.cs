@@ -45,8 +45,7 @@ namespace SiteManager.Main
                 // Clears the cancel flag so a cancellation left over from before does not end this
                 // run at its first check.
                 SubmitManagerBase.ResetCancel();
-                Assembly assembly = System.Reflection.Assembly.GetEntryAssembly();
-                baseDir = System.IO.Path.GetDirectoryName(assembly.Location);
+                baseDir = Path.GetDirectoryName(Assembly.GetEntryAssembly().Location);
                 outputPath = baseDir + "\\" + outputPath;
                 // Each run starts with an empty output file, because every action only appends.
                 File.Delete(outputPath);
