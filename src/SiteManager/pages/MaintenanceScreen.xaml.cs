@@ -6,12 +6,12 @@ using SiteManager.pages.modals;
 
 namespace SiteManager.pages;
 
-public partial class RollCallScreen : ContentPage
+public partial class MaintenanceScreen : ContentPage
 {
     /// <summary>
-    /// Initializes a new instance of the <see cref="RollCallScreen"/> class.
+    /// Initializes a new instance of the <see cref="MaintenanceScreen"/> class.
     /// </summary>
-    public RollCallScreen()
+    public MaintenanceScreen()
     {
         // Loads the XAML-defined layout; named controls stay null until this call completes, so
         // keep it first.

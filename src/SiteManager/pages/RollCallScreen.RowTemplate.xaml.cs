@@ -14,7 +14,7 @@ using SiteManager.utl.extensions;
 
 public partial class RollCallScreen : ContentPage {
 
-	private sealed partial class jj {
+	private sealed partial class RowTemplate {
 
 	internal object LoadDataTemplate() {
 
