@@ -25,9 +25,10 @@ namespace SiteManager.Tests
 
         public Install(string standInAddress)
         {
-            foreach (string file in Directory.GetFiles(Path.Combine(Root, "bin"), "*", SearchOption.AllDirectories))
+            string bin = Path.Combine(Root, "bin");
+            foreach (string file in Directory.GetFiles(bin, "*", SearchOption.AllDirectories))
             {
-                string copy = Folder + file.Substring(Path.Combine(Root, "bin").Length);
+                string copy = Folder + file.Substring(bin.Length);
                 Directory.CreateDirectory(Path.GetDirectoryName(copy));
                 File.Copy(file, copy);
             }
